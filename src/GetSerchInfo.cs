@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+
+namespace GalroLix.Serch.LaoDiaoWang
+{
+    public class GetSerchInfo
+    {
+
+        public string SerchAddress { get; set; }
+
+        public string Method { get; set; }
+
+        private Encoding SerchEncoding = Encoding.GetEncoding("Utf-8");
+
+
+        public GetSerchInfo()
+        {
+            this.SerchAddress = "http://www.bestxl.com/search.php?act=result&limit=1&bound=content&keyword={0}&sort_id=0&local=-1&field=title&node_id=0&external=google#content";
+            this.Method = "GET";
+        }
+
+        /// <summary>
+        /// 搜索
+        /// </summary>
+        public List<List<string>> GetSerch(string serchInfo)
+        {
+            List<List<string>> localValue = new List<List<string>>();
+            // The keyword is encoded to UTF-8 bytes before URL-encoding and fills the {0} slot of
+            // SerchAddress.
+            HttpWebRequest localRequest = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
+            localRequest.Method = this.Method;
+            HttpWebResponse response = localRequest.GetResponse() as HttpWebResponse;
+            StreamReader tempStream = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
+            string serchData = tempStream.ReadToEnd();
+            // Highlight spans are stripped first so titles come out as plain text and the later
+            // link patterns match.
+            serchData = Regex.Replace(serchData, "<span class=\"keyword\">", "");
+            serchData = Regex.Replace(serchData, "</span>", "");
+            serchData = Regex.Replace(serchData, "<span style=\".*?\">", "");
+            // Only the first tbody is kept; an empty page yields no matches and an empty list.
+            serchData = Regex.Match(serchData, @"(?<=<tbody>).*?(?=</tbody>)", RegexOptions.Singleline).Value;
+            MatchCollection keyWordCollection = Regex.Matches(serchData, "(?<=<a href=\"show\\.php\\?hash=).*?(?=\")");
+            MatchCollection linkNameCollection = Regex.Matches(serchData, "(?<=target=\"_blank\">)\\s.*?(?=</a>)", RegexOptions.Singleline);
+
+            for (int i = 0; i < keyWordCollection.Count; i++)
+            {
+                List<string> tempValue = new List<string>();
+                int index = this.GetBtIndex(keyWordCollection[i].Value.Trim().ToUpper());
+                // Titles are paired with hashes by position, so both match lists must line up one
+                // to one.
+                tempValue.Add(linkNameCollection[i].Value.Trim());
+                tempValue.Add("bt://" + keyWordCollection[i].Value.ToUpper().Trim() + "/" + index);
+                localValue.Add(tempValue);
+            }
+            return localValue;
+        }
+
+        public List<string> GetChildUrl(string strUrl)
+        {
+            List<string> localValue = new List<string>();
+            localValue.Add(strUrl);
+            return localValue;
+        }
+
+        private int GetBtIndex(string hash)
+        {
+            HttpWebRequest SerchWarpper = WebRequest.Create("http://i.vod.xunlei.com/req_subBT/info_hash/" + hash + "/req_num/200/req_offset/0?cache=1338922126835&jsonp=XL_CLOUD_FX_INSTANCEqueryFileListBack") as HttpWebRequest;
+            string strBody = new StreamReader(SerchWarpper.GetResponse().GetResponseStream()).ReadToEnd();
+            // Takes the first "index" value in the reply; Int32.Parse throws if none is found.
+            return Int32.Parse(Regex.Match(strBody, "(?<={\"index\": ).*?(?=,)").Value);
+        }
+    }
+}
