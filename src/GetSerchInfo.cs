@@ -34,8 +34,8 @@ namespace GalroLix.Serch.LaoDiaoWang
             // SerchAddress.
             HttpWebRequest localRequest = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
             localRequest.Method = this.Method;
-            HttpWebResponse response = localRequest.GetResponse() as HttpWebResponse;
-            StreamReader tempStream = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
+            using HttpWebResponse response = localRequest.GetResponse() as HttpWebResponse;
+            using StreamReader tempStream = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
             string serchData = tempStream.ReadToEnd();
             // Highlight spans are stripped first so titles come out as plain text and the later
             // link patterns match.
@@ -70,7 +70,8 @@ namespace GalroLix.Serch.LaoDiaoWang
         private int GetBtIndex(string hash)
         {
             HttpWebRequest SerchWarpper = WebRequest.Create("http://i.vod.xunlei.com/req_subBT/info_hash/" + hash + "/req_num/200/req_offset/0?cache=1338922126835&jsonp=XL_CLOUD_FX_INSTANCEqueryFileListBack") as HttpWebRequest;
-            string strBody = new StreamReader(SerchWarpper.GetResponse().GetResponseStream()).ReadToEnd();
+            using WebResponse response = SerchWarpper.GetResponse();
+            string strBody = new StreamReader(response.GetResponseStream()).ReadToEnd();
             // Takes the first "index" value in the reply; Int32.Parse throws if none is found.
             return Int32.Parse(Regex.Match(strBody, "(?<={\"index\": ).*?(?=,)").Value);
         }
