@@ -51,6 +51,10 @@ namespace GalroLix.Serch.LaoDiaoWang
             {
                 List<string> tempValue = new List<string>();
                 int index = this.GetBtIndex(keyWordCollection[i].Value.Trim().ToUpper());
+                if (index < 0)
+                {
+                    continue;
+                }
                 // Titles are paired with hashes by position, so both match lists must line up one
                 // to one.
                 tempValue.Add(linkNameCollection[i].Value.Trim());
@@ -72,8 +76,9 @@ namespace GalroLix.Serch.LaoDiaoWang
             HttpWebRequest SerchWarpper = WebRequest.Create("http://i.vod.xunlei.com/req_subBT/info_hash/" + hash + "/req_num/200/req_offset/0?cache=1338922126835&jsonp=XL_CLOUD_FX_INSTANCEqueryFileListBack") as HttpWebRequest;
             using WebResponse response = SerchWarpper.GetResponse();
             string strBody = new StreamReader(response.GetResponseStream()).ReadToEnd();
-            // Takes the first "index" value in the reply; Int32.Parse throws if none is found.
-            return Int32.Parse(Regex.Match(strBody, "(?<={\"index\": ).*?(?=,)").Value);
+            // Takes the first "index" value in the reply; a reply without one gives -1, and GetSerch skips that hash.
+            Match indexMatch = Regex.Match(strBody, "(?<={\"index\": ).*?(?=,)");
+            return indexMatch.Success ? Int32.Parse(indexMatch.Value) : -1;
         }
     }
 }

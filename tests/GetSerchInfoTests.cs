@@ -42,9 +42,10 @@ namespace GalroLix.Serch.LaoDiaoWang.Tests
         }
 
         [Fact]
-        public void GetSerchThrowsWhenTorrentHoldsNoVideo()
+        public void GetSerchSkipsHitWhoseTorrentHoldsNoVideo()
         {
-            Assert.Throws<FormatException>(() => new GetSerchInfo().GetSerch("books"));
+            List<List<string>> hits = new GetSerchInfo().GetSerch("o");
+            Assert.Equal(new List<string> { "月光 Story", "Live 月光 Concert" }, hits.ConvertAll(hit => hit[0]));
         }
 
         [Fact]
