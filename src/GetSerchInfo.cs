@@ -35,8 +35,8 @@ namespace GalroLix.Serch.LaoDiaoWang
             HttpWebRequest localRequest = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
             localRequest.Method = this.Method;
             using HttpWebResponse response = localRequest.GetResponse() as HttpWebResponse;
-            using StreamReader tempStream = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
-            string serchData = tempStream.ReadToEnd();
+            using StreamReader reader = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
+            string serchData = reader.ReadToEnd();
             // Highlight spans are stripped first so titles come out as plain text and the later
             // link patterns match.
             serchData = Regex.Replace(serchData, "<span class=\"keyword\">", "");
@@ -44,13 +44,13 @@ namespace GalroLix.Serch.LaoDiaoWang
             serchData = Regex.Replace(serchData, "<span style=\".*?\">", "");
             // Only the first tbody is kept; an empty page yields no matches and an empty list.
             serchData = Regex.Match(serchData, @"(?<=<tbody>).*?(?=</tbody>)", RegexOptions.Singleline).Value;
-            MatchCollection keyWordCollection = Regex.Matches(serchData, "(?<=<a href=\"show\\.php\\?hash=).*?(?=\")");
+            MatchCollection hashCollection = Regex.Matches(serchData, "(?<=<a href=\"show\\.php\\?hash=).*?(?=\")");
             MatchCollection linkNameCollection = Regex.Matches(serchData, "(?<=target=\"_blank\">)\\s.*?(?=</a>)", RegexOptions.Singleline);
 
-            for (int i = 0; i < keyWordCollection.Count; i++)
+            for (int i = 0; i < hashCollection.Count; i++)
             {
                 List<string> tempValue = new List<string>();
-                int index = this.GetBtIndex(keyWordCollection[i].Value.Trim().ToUpper());
+                int index = this.GetBtIndex(hashCollection[i].Value.Trim().ToUpper());
                 if (index < 0)
                 {
                     continue;
@@ -58,7 +58,7 @@ namespace GalroLix.Serch.LaoDiaoWang
                 // Titles are paired with hashes by position, so both match lists must line up one
                 // to one.
                 tempValue.Add(linkNameCollection[i].Value.Trim());
-                tempValue.Add("bt://" + keyWordCollection[i].Value.ToUpper().Trim() + "/" + index);
+                tempValue.Add("bt://" + hashCollection[i].Value.ToUpper().Trim() + "/" + index);
                 localValue.Add(tempValue);
             }
             return localValue;
@@ -73,8 +73,8 @@ namespace GalroLix.Serch.LaoDiaoWang
 
         private int GetBtIndex(string hash)
         {
-            HttpWebRequest SerchWarpper = WebRequest.Create("http://i.vod.xunlei.com/req_subBT/info_hash/" + hash + "/req_num/200/req_offset/0?cache=1338922126835&jsonp=XL_CLOUD_FX_INSTANCEqueryFileListBack") as HttpWebRequest;
-            using WebResponse response = SerchWarpper.GetResponse();
+            HttpWebRequest request = WebRequest.Create("http://i.vod.xunlei.com/req_subBT/info_hash/" + hash + "/req_num/200/req_offset/0?cache=1338922126835&jsonp=XL_CLOUD_FX_INSTANCEqueryFileListBack") as HttpWebRequest;
+            using WebResponse response = request.GetResponse();
             string strBody = new StreamReader(response.GetResponseStream()).ReadToEnd();
             // Takes the first "index" value in the reply; a reply without one gives -1, and GetSerch skips that hash.
             Match indexMatch = Regex.Match(strBody, "(?<={\"index\": ).*?(?=,)");
