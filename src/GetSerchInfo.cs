@@ -29,12 +29,12 @@ namespace GalroLix.Serch.LaoDiaoWang
         /// </summary>
         public List<List<string>> GetSerch(string serchInfo)
         {
-            List<List<string>> localValue = new List<List<string>>();
+            List<List<string>> hits = new List<List<string>>();
             // The keyword is encoded to UTF-8 bytes before URL-encoding and fills the {0} slot of
             // SerchAddress.
-            HttpWebRequest localRequest = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
-            localRequest.Method = this.Method;
-            using HttpWebResponse response = localRequest.GetResponse() as HttpWebResponse;
+            HttpWebRequest request = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
+            request.Method = this.Method;
+            using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
             using StreamReader reader = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
             string serchData = reader.ReadToEnd();
             // Highlight spans are stripped first so titles come out as plain text and the later
@@ -49,7 +49,7 @@ namespace GalroLix.Serch.LaoDiaoWang
 
             for (int i = 0; i < hashCollection.Count; i++)
             {
-                List<string> tempValue = new List<string>();
+                List<string> hit = new List<string>();
                 int index = this.GetBtIndex(hashCollection[i].Value.Trim().ToUpper());
                 if (index < 0)
                 {
@@ -57,18 +57,18 @@ namespace GalroLix.Serch.LaoDiaoWang
                 }
                 // Titles are paired with hashes by position, so both match lists must line up one
                 // to one.
-                tempValue.Add(linkNameCollection[i].Value.Trim());
-                tempValue.Add("bt://" + hashCollection[i].Value.ToUpper().Trim() + "/" + index);
-                localValue.Add(tempValue);
+                hit.Add(linkNameCollection[i].Value.Trim());
+                hit.Add("bt://" + hashCollection[i].Value.ToUpper().Trim() + "/" + index);
+                hits.Add(hit);
             }
-            return localValue;
+            return hits;
         }
 
         public List<string> GetChildUrl(string strUrl)
         {
-            List<string> localValue = new List<string>();
-            localValue.Add(strUrl);
-            return localValue;
+            List<string> childUrls = new List<string>();
+            childUrls.Add(strUrl);
+            return childUrls;
         }
 
         private int GetBtIndex(string hash)
