@@ -34,7 +34,7 @@ namespace GalroLix.Serch.LaoDiaoWang
             // SerchAddress.
             HttpWebRequest request = WebRequest.Create(string.Format(this.SerchAddress, HttpUtility.UrlEncode(this.SerchEncoding.GetBytes(serchInfo)))) as HttpWebRequest;
             request.Method = this.Method;
-            using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+            using WebResponse response = request.GetResponse();
             using StreamReader reader = new StreamReader(response.GetResponseStream(), this.SerchEncoding);
             string serchData = reader.ReadToEnd();
             // Highlight spans are stripped first so titles come out as plain text and the later
